@@ -26,7 +26,7 @@ public class Jobs {
 
 	static bool On(string name) => Find(name).activeSelf;
 
-	static T Script<T>() where T : Component => Engine.objects.Select(o => o.GetComponent<T>()).First(s => s != null);
+	static T Script<T>() where T : Component => Engine.objects.Select(o => o.GetComponent<T>()).FirstOrDefault(s => s != null);
 
 	[Fact]
 	public void J1_OpeningSetsDefaultsUnlocksLevelOneAndRequestsAnInterstitial() {
@@ -70,5 +70,183 @@ public class Jobs {
 	public void J4_BackLoadsTheMainMenu(string command) {
 		Do("load LevelSelection", command);
 		Assert.Equal("MainMenu", Engine.scene);
+	}
+
+	static string Shown(string name) => Find(name).GetComponent<Text>().text;
+
+	// Opens GamePlay at that level, presses LetsPlay, then runs the commands.
+	static gameManager Play(int level, params string[] commands) {
+		Do("pref Level Number " + level, "load GamePlay", "click LetsPlay");
+		Do(commands);
+		return Script<gameManager>();
+	}
+
+	const string Parked = "send GameManager Parking 1", Destination = "send GameManager DestinationParking 1", Unboarding = "send GameManager UnboardingCivilians";
+
+	[Fact]
+	public void J5_TheHintShowsAfterHalfASecondAndLetsPlayAppliesTheLevel() {
+		Do("pref Level Number 2", "pref Steering 1", "load GamePlay", "wait 0.44");
+		Assert.False(On("Hint"));
+		Do("wait 0.06");
+		Assert.True(On("Hint"));
+		Do("click LetsPlay");
+		Assert.False(On("Hint"));
+		Assert.All(new[] { "HUD", "Boat Control", "Boat Controls", "Player", "Parking Points 2", "Civilians 2", "Steering" }, name => Assert.True(On(name)));
+		Assert.False(On("Parking Points 1"));
+		Assert.Equal("3", Shown("Total Parkings"));
+		var game = Script<gameManager>();
+		Assert.Equal((2, 1), (game.pickupParking, game.finalParking));
+		Assert.InRange(game.gameTime, 359f, 360f);
+	}
+
+	[Fact]
+	public void J6_TheTimerCountsDownAndTimeUpFailsThenFreezesTime() {
+		Play(1, "wait 1");
+		Assert.StartsWith("03:18:", Shown("Time"));
+		Do("wait 199");
+		Assert.Equal("00:00:00", Shown("Time"));
+		Assert.Equal("Time Up", Shown("Reason"));
+		Assert.True(On("Level Failed Dialog"));
+		Do("wait 1.1");
+		Assert.Equal(0f, Time.timeScale);
+	}
+
+	[Fact]
+	public void J7_ParkingsLowerTheTotalAndTheDestinationWithPickupsMissingFails() {
+		var game = Play(2, Parked);
+		Assert.Equal("2", Shown("Total Parkings"));
+		Assert.False(game.gameOver);
+		Do(Destination);
+		Assert.Equal("1", Shown("Total Parkings"));
+		Assert.Equal("Objective not Achieved", Shown("Reason"));
+		Assert.True(On("Level Failed Dialog"));
+	}
+
+	[Fact]
+	public void J8_UnboardingHoldsTheTimerThenTheWinUnlocksTheNextLevel() {
+		Do("pref Level Completed 2", "pref Steering 1");
+		Play(1, Parked, Destination, Unboarding);
+		var time = Shown("Time");
+		Assert.All(new[] { "Civilians 1", "Boat Control", "HUD", "Steering", "Main Camera" }, name => Assert.False(On(name)));
+		Assert.True(On("Unboarding Civilians 1"));
+		Assert.True(On("Follow Camera"));
+		Do("wait 2.4");
+		Assert.Equal(time, Shown("Time"));
+		Assert.False(On("Level Complete Dialog"));
+		Do("wait 0.2");
+		Assert.True(On("Level Complete Dialog"));
+		Assert.Equal(3, PlayerPrefs.GetInt("Level Completed"));
+		Do("wait 2");
+		Assert.Equal(0f, Time.timeScale);
+	}
+
+	[Fact]
+	public void AWinWithSkipNeedsNoWaitAndUnlocksNothingWhenAHigherLevelIsOpen() {
+		Do("pref Level Completed 4");
+		Play(1, Parked, Destination, Unboarding, "click Skip", "wait 1.1");
+		Assert.True(On("Level Complete Dialog"));
+		Assert.Equal(4, PlayerPrefs.GetInt("Level Completed"));
+	}
+
+	[Fact]
+	public void J9_EachHitTakesTenAndTheHitAfterZeroFails() {
+		var game = Play(1, Enumerable.Repeat("send GameManager PlayerHealth", 10).ToArray());
+		Assert.Equal(0f, Find("Boat Health").GetComponent<Slider>().value);
+		Assert.False(game.gameOver);
+		Do("send GameManager PlayerHealth");
+		Assert.Equal("Boat Damaged", Shown("Reason"));
+		Assert.True(On("Level Failed Dialog"));
+	}
+
+	[Fact]
+	public void J10_ScoreAddsUpAndPopsUpForAMoment() {
+		Play(1, "send GameManager ScoreManager 50", "send GameManager ScoreManager 25");
+		Assert.Equal("75", Shown("Score"));
+		Assert.Equal("+25", Shown("Score Anim"));
+		Assert.True(On("Score Anim"));
+		Do("wait 0.7");
+		Assert.False(On("Score Anim"));
+	}
+
+	[Fact]
+	public void J11_OnlyMenAndWomenAreCounted() {
+		var game = Play(1, "send GameManager CivilianStatus Male", "send GameManager CivilianStatus Female", "send GameManager CivilianStatus Captain");
+		Assert.Equal((1, 1), (game.maleCount, game.femaleCount));
+	}
+
+	[Fact]
+	public void J12_TheMoveSoundPlaysWhenSoundIsOn() {
+		Do("pref Sound 1");
+		var audio = Play(1, "send GameManager PlaymoveSound").GetComponent<AudioSource>();
+		Assert.Equal("move", audio.clip.name);
+		Assert.Equal(2, audio.plays);
+	}
+
+	[Fact]
+	public void J13_PauseShowsAnAdAndFreezesResumeUndoesItAndEscapeOpensThePauseOnce() {
+		Play(1, "click Pause", "wait 1");
+		var time = Shown("Time");
+		Assert.Equal((1, 0), (Advertisement.shown, Admob.shown));
+		Assert.True(On("Pause Dialog"));
+		Assert.Equal(0f, Time.timeScale);
+		Do("click Resume", "wait 0.1");
+		Assert.False(On("Pause Dialog"));
+		Assert.NotEqual(time, Shown("Time"));
+		Do("key Escape");
+		Assert.True(On("Pause Dialog"));
+		Do("click Resume", "key Escape");
+		Assert.False(On("Pause Dialog"));
+	}
+
+	[Fact]
+	public void PauseFallsBackToTheAdmobInterstitialWhenNoUnityAdIsReady() {
+		Play(1);
+		Advertisement.isInitialized = false;
+		Do("click Pause");
+		Assert.Equal((0, 1), (Advertisement.shown, Admob.shown));
+		Assert.True(Script<Admob>().loaded);
+	}
+
+	[Theory]
+	[InlineData("Retry", "GamePlay")]
+	[InlineData("Menu", "MainMenu")]
+	public void J14_J15_RetryAndMenuUnfreezeShowAnInterstitialAndLoad(string button, string scene) {
+		var game = Play(1, "click Pause");
+		Do("click " + button);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(1, Admob.shown);
+		Assert.Equal(scene, Engine.scene);
+		Assert.DoesNotContain(game.gameObject, Engine.objects);
+	}
+
+	[Fact]
+	public void J16_NextLoadsTheNextLevel() {
+		Play(1, "click Next");
+		Assert.Equal(2, PlayerPrefs.GetInt("Level Number"));
+		Assert.Equal("Loading", Engine.scene);
+	}
+
+	[Fact]
+	public void J17_TheObjectiveIsTypedALetterAPauseWithTheTypingSound() {
+		const string objective = "You Have to Pick 3 Passengers \n \n and drop them at their destination";
+		Do("pref Sound 1", "pref Level Number 2", "load GamePlay");
+		Assert.Equal("Y", Shown("Objective"));
+		Do("wait 0.06");
+		Assert.Equal("Yo", Shown("Objective"));
+		Do("wait 5");
+		Assert.Equal(objective, Shown("Objective"));
+		Assert.Equal(objective.Length, Find("Objective").GetComponent<AudioSource>().plays);
+	}
+
+	[Fact]
+	public void J17_WithAssignedTextTheTextAlreadyThereIsRetyped() {
+		Engine.Load("GamePlay");
+		var typer = Script<TextTyper>();
+		typer.AssignedText = true;
+		typer.GetComponent<Text>().text = "Ahoy";
+		Do("wait 0.1");
+		Assert.Equal("Ah", Shown("Objective"));
+		Do("wait 1");
+		Assert.Equal("Ahoy", Shown("Objective"));
 	}
 }
