@@ -14,14 +14,15 @@ public class blink : MonoBehaviour {
 	
 	}
 	/// <summary>
-	/// Turns the light off for one second, switches it on, then starts the next pass. This repeats
-	/// for as long as the object lives.
+	/// Turns the light off for one second, then on for one second, then starts the next pass. This
+	/// repeats for as long as the object lives.
 	/// </summary>
 	IEnumerator blinking()
 	{
 		light.SetActive(false);
 		yield return new WaitForSeconds(1.0f);
 		light.SetActive(true);
+		yield return new WaitForSeconds(1.0f);
 		lighteffect();
 	}
 	void lighteffect()

@@ -249,4 +249,14 @@ public class Jobs {
 		Do("wait 1");
 		Assert.Equal("Ahoy", Shown("Objective"));
 	}
+
+	[Fact]
+	public void J18_TheLightBlinksOffThenOnForASecondEach() {
+		Do("load GamePlay", "wait 0.5");
+		Assert.False(On("Light"));
+		Do("wait 1");
+		Assert.True(On("Light"));
+		Do("wait 1");
+		Assert.False(On("Light"));
+	}
 }
