@@ -154,7 +154,7 @@ public class gameManager : MonoBehaviour {
     void PlayerHealth(){
 		// Health is checked before it is reduced. Starting at 100 with 10 per hit, the tenth hit
 		// reaches 0 and the eleventh triggers the failure.
-		if (playerHealth <= 0) {
+		if (playerHealth <= 0 && !gameOver && !missionCompleted) {
 			gameOver=true;
 			reason.text="Boat Damaged".ToString ();
 			StartCoroutine (MissionFailed ());

@@ -33,6 +33,8 @@ public class gameplayUIController: MonoBehaviour {
 			
 			dialogManager.LoadDialogBox (0);
 			isPause = true;
+			gameManager.isgamePause = true;
+			Time.timeScale = 0f;
 		}
 
 	}
@@ -57,6 +59,7 @@ public class gameplayUIController: MonoBehaviour {
         buttonClick();
         Time.timeScale = 1f;
 		gameManager.isgamePause = false;
+		isPause = false;
 		dialogManager.UnLoadDialogBox (0);	
 
 	}

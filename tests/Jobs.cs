@@ -183,7 +183,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J13_PauseShowsAnAdAndFreezesResumeUndoesItAndEscapeOpensThePauseOnce() {
+	public void J13_PauseShowsAnAdAndFreezesResumeUndoesItAndEscapeAlsoPauses() {
 		Play(1, "click Pause", "wait 1");
 		var time = Shown("Time");
 		Assert.Equal((1, 0), (Advertisement.shown, Admob.shown));
@@ -194,8 +194,9 @@ public class Jobs {
 		Assert.NotEqual(time, Shown("Time"));
 		Do("key Escape");
 		Assert.True(On("Pause Dialog"));
+		Assert.Equal((0f, true), (Time.timeScale, gameManager.isgamePause));
 		Do("click Resume", "key Escape");
-		Assert.False(On("Pause Dialog"));
+		Assert.True(On("Pause Dialog"));
 	}
 
 	[Fact]
