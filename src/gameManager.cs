@@ -98,7 +98,7 @@ public class gameManager : MonoBehaviour {
 	// Reaching the destination with pickups still missing fails the level.
 	if (((parkingCounter != pickupParking) && (lastPointParking == finalParking)) && (!gameOver) && (!missionCompleted) && (shouldStart)) {
 		gameOver = true;
-		reason.text = "Objective not Achieved".ToString ();
+		reason.text = "Objective not Achieved";
 		StartCoroutine (MissionFailed ());
 
 
@@ -128,7 +128,7 @@ public class gameManager : MonoBehaviour {
 				}
 				gamePlayTime.text = string.Format ("{00:00}:{01:00}:{02:00}", 0, 0, 0);
 				gameOver = true;
-				reason.text = "Time Up".ToString ();
+				reason.text = "Time Up";
 				StartCoroutine (MissionFailed ());
 		}
 		}
@@ -156,7 +156,7 @@ public class gameManager : MonoBehaviour {
 		// reaches 0 and the eleventh triggers the failure.
 		if (playerHealth <= 0 && !gameOver && !missionCompleted) {
 			gameOver=true;
-			reason.text="Boat Damaged".ToString ();
+			reason.text="Boat Damaged";
 			StartCoroutine (MissionFailed ());
 		}
 		playerHealth -= 10;
@@ -329,7 +329,7 @@ public class gameManager : MonoBehaviour {
 		SettingsOfLevels ();
 
 		if (PlayerPrefs.GetInt ("Steering") == 1) {
-			Steering.gameObject.SetActive(true);
+			Steering.SetActive(true);
 		}
 	}
 
@@ -358,7 +358,7 @@ public class gameManager : MonoBehaviour {
 		// GameObject.Find only returns active objects, so this runs only while an active
 		// "Steering" exists.
 		if(GameObject.Find("Steering")){
-			Steering.gameObject.SetActive(false);
+			Steering.SetActive(false);
 			}
 		yield return new WaitForSeconds (1.5f);
 		unBoardingDone = true;

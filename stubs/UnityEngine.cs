@@ -26,8 +26,6 @@ namespace UnityEngine {
 			Engine.objects.Add(this);
 		}
 
-		public GameObject gameObject => this;
-
 		public void SetActive(bool value) {
 			activeSelf = value;
 		}
