@@ -7,9 +7,9 @@ using Xunit;
 // The stand-in's state is static, as Unity's is: the tests run one at a time, each from a fresh state.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class Jobs {
+public class SceneTests {
 
-	public Jobs() {
+	public SceneTests() {
 		Engine.build = Program.Build;
 		PlayerPrefs.ints.Clear();
 		Time.timeScale = 1f;
@@ -29,7 +29,7 @@ public class Jobs {
 	static T Script<T>() where T : Component => Engine.objects.Select(o => o.GetComponent<T>()).FirstOrDefault(s => s != null);
 
 	[Fact]
-	public void J1_OpeningSetsDefaultsUnlocksLevelOneAndRequestsAnInterstitial() {
+	public void OpeningSetsDefaultsUnlocksLevelOneAndRequestsAnInterstitial() {
 		Do("load LevelSelection");
 		Assert.Equal(1, PlayerPrefs.GetInt("Level Number"));
 		Assert.Equal(2, PlayerPrefs.GetInt("Level Completed"));
@@ -39,7 +39,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J2_PickingALevelShowsAnInterstitialAndLoadsGamePlayTwoSecondsLater() {
+	public void PickingALevelShowsAnInterstitialAndLoadsGamePlayTwoSecondsLater() {
 		Do("load LevelSelection", "click levelSetting 3", "wait 1.9");
 		Assert.Equal(3, PlayerPrefs.GetInt("Level Number"));
 		Assert.Equal(1, Admob.shown);
@@ -50,7 +50,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J3_PanelsSwitchAndEachClickPlaysTheClickSoundWhenSoundIsOn() {
+	public void PanelsSwitchAndEachClickPlaysTheClickSoundWhenSoundIsOn() {
 		Do("pref Sound 1", "load LevelSelection", "click Next");
 		Assert.True(On("Selection_Panel 1"));
 		Assert.False(On("Selection_Panel 0"));
@@ -67,7 +67,7 @@ public class Jobs {
 	[Theory]
 	[InlineData("key Escape")]
 	[InlineData("click BackToMainMenu")]
-	public void J4_BackLoadsTheMainMenu(string command) {
+	public void BackLoadsTheMainMenu(string command) {
 		Do("load LevelSelection", command);
 		Assert.Equal("MainMenu", Engine.scene);
 	}
@@ -84,7 +84,7 @@ public class Jobs {
 	const string Parked = "send GameManager Parking 1", Destination = "send GameManager DestinationParking 1", Unboarding = "send GameManager UnboardingCivilians";
 
 	[Fact]
-	public void J5_TheHintShowsAfterHalfASecondAndLetsPlayAppliesTheLevel() {
+	public void TheHintShowsAfterHalfASecondAndLetsPlayAppliesTheLevel() {
 		Do("pref Level Number 2", "pref Steering 1", "load GamePlay", "wait 0.44");
 		Assert.False(On("Hint"));
 		Do("wait 0.06");
@@ -100,7 +100,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J6_TheTimerCountsDownAndTimeUpFailsThenFreezesTime() {
+	public void TheTimerCountsDownAndTimeUpFailsThenFreezesTime() {
 		Play(1, "wait 1");
 		Assert.StartsWith("03:18:", Shown("Time"));
 		Do("wait 199");
@@ -112,7 +112,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J7_ParkingsLowerTheTotalAndTheDestinationWithPickupsMissingFails() {
+	public void ParkingsLowerTheTotalAndTheDestinationWithPickupsMissingFails() {
 		var game = Play(2, Parked);
 		Assert.Equal("2", Shown("Total Parkings"));
 		Assert.False(game.gameOver);
@@ -123,7 +123,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J8_UnboardingHoldsTheTimerThenTheWinUnlocksTheNextLevel() {
+	public void UnboardingHoldsTheTimerThenTheWinUnlocksTheNextLevel() {
 		Do("pref Level Completed 2", "pref Steering 1");
 		Play(1, Parked, Destination, Unboarding);
 		var time = Shown("Time");
@@ -149,7 +149,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J9_EachHitTakesTenAndTheHitAfterZeroFails() {
+	public void EachHitTakesTenAndTheHitAfterZeroFails() {
 		var game = Play(1, Enumerable.Repeat("send GameManager PlayerHealth", 10).ToArray());
 		Assert.Equal(0f, Find("Boat Health").GetComponent<Slider>().value);
 		Assert.False(game.gameOver);
@@ -159,7 +159,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J10_ScoreAddsUpAndPopsUpForAMoment() {
+	public void ScoreAddsUpAndPopsUpForAMoment() {
 		Play(1, "send GameManager ScoreManager 50", "send GameManager ScoreManager 25");
 		Assert.Equal("75", Shown("Score"));
 		Assert.Equal("+25", Shown("Score Anim"));
@@ -169,13 +169,13 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J11_OnlyMenAndWomenAreCounted() {
+	public void OnlyMenAndWomenAreCounted() {
 		var game = Play(1, "send GameManager CivilianStatus Male", "send GameManager CivilianStatus Female", "send GameManager CivilianStatus Captain");
 		Assert.Equal((1, 1), (game.maleCount, game.femaleCount));
 	}
 
 	[Fact]
-	public void J12_TheMoveSoundPlaysWhenSoundIsOn() {
+	public void TheMoveSoundPlaysWhenSoundIsOn() {
 		Do("pref Sound 1");
 		var audio = Play(1, "send GameManager PlaymoveSound").GetComponent<AudioSource>();
 		Assert.Equal("move", audio.clip.name);
@@ -183,7 +183,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J13_PauseShowsAnAdAndFreezesResumeUndoesItAndEscapeAlsoPauses() {
+	public void PauseShowsAnAdAndFreezesResumeUndoesItAndEscapeAlsoPauses() {
 		Play(1, "click Pause", "wait 1");
 		var time = Shown("Time");
 		Assert.Equal((1, 0), (Advertisement.shown, Admob.shown));
@@ -211,7 +211,7 @@ public class Jobs {
 	[Theory]
 	[InlineData("Retry", "GamePlay")]
 	[InlineData("Menu", "MainMenu")]
-	public void J14_J15_RetryAndMenuUnfreezeShowAnInterstitialAndLoad(string button, string scene) {
+	public void RetryAndMenuUnfreezeShowAnInterstitialAndLoad(string button, string scene) {
 		var game = Play(1, "click Pause");
 		Do("click " + button);
 		Assert.Equal(1f, Time.timeScale);
@@ -221,14 +221,14 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J16_NextLoadsTheNextLevel() {
+	public void NextLoadsTheNextLevel() {
 		Play(1, "click Next");
 		Assert.Equal(2, PlayerPrefs.GetInt("Level Number"));
 		Assert.Equal("Loading", Engine.scene);
 	}
 
 	[Fact]
-	public void J17_TheObjectiveIsTypedALetterAPauseWithTheTypingSound() {
+	public void TheObjectiveIsTypedALetterAPauseWithTheTypingSound() {
 		const string objective = "You Have to Pick 3 Passengers \n \n and drop them at their destination";
 		Do("pref Sound 1", "pref Level Number 2", "load GamePlay");
 		Assert.Equal("Y", Shown("Objective"));
@@ -240,7 +240,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J17_WithAssignedTextTheTextAlreadyThereIsRetyped() {
+	public void WithAssignedTextTheTextAlreadyThereIsRetyped() {
 		Engine.Load("GamePlay");
 		var typer = Script<TextTyper>();
 		typer.AssignedText = true;
@@ -252,7 +252,7 @@ public class Jobs {
 	}
 
 	[Fact]
-	public void J18_TheLightBlinksOffThenOnForASecondEach() {
+	public void TheLightBlinksOffThenOnForASecondEach() {
 		Do("load GamePlay", "wait 0.5");
 		Assert.False(On("Light"));
 		Do("wait 1");
