@@ -1,4 +1,4 @@
-// The start: a console host in Unity's place. It builds the scenes in code with the real scripts,
+// A console host in Unity's place. It builds the scenes in code with the real scripts,
 // their fields wired as the Inspector would, runs frames and passes on the typed commands.
 using System;
 using System.Linq;
